@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using Game;
+using static Game;
 
 public static class ConquerMode
 {

@@ -1,4 +1,4 @@
-using Game;
+using static Game;
 using System;
 
 // Basic information about a country. Can be constructed from strings

@@ -24,6 +24,7 @@ public class Game : BaseBehavior {
         FindTheCountry,
         ConquerNameCountry,
         ConquerFindCountry,
+        Default,
     }
 
     /// <summary>

@@ -9,4 +9,13 @@ public class GameTypeSetter : BaseBehavior {
     /// Set in the inspector to tag this object with a game type.
     /// </summary>
     public Game.Type type;
+
+    /// <summary>
+    /// Hands the value to the game when the button is clicked; it comes before the button's
+    /// UIButton, so the value is set before the flow moves on.
+    /// </summary>
+    void OnClick()
+    {
+        Game.instance.SetGameType(type);
+    }
 }
