@@ -185,12 +185,15 @@ public class Host
 		return true;
 	}
 
-	/// <summary>Where a country's centre shows on the screen, or null when it faces away.</summary>
+	/// <summary>
+	/// Where a country's centre shows on the screen, or null when it is not well in front: a tap
+	/// hits only outlines on the camera's side of a plane 0.2 in front of the globe's centre.
+	/// </summary>
 	private Vector2? ScreenPoint(Country country)
 	{
 		Transform t = scene.globe.transform;
 		Vector3 point = t.TransformPoint(country.center);
-		if (Vector3.Dot(point - t.position, scene.camera.transform.position - t.position) <= 0.1f * (point - t.position).magnitude)
+		if (Vector3.Dot(point - t.position, (scene.camera.transform.position - t.position).normalized) <= 0.25f)
 		{
 			return null;
 		}
