@@ -335,7 +335,8 @@ public class Host
 				.Where(b => b != null && OnScreen(b.gameObject)).OrderByDescending(b => b.transform.localPosition.y))
 			{
 				string sprites = string.Concat(button.GetComponentsInChildren<UISprite>().Where(s => !string.IsNullOrEmpty(s.spriteName)).Select(s => " (" + s.spriteName + ")"));
-				output.WriteLine("  " + button.name + ": " + Text(button.gameObject) + sprites);
+				string text = Text(button.gameObject);
+				output.WriteLine("  " + button.name + ":" + (text == "" ? "" : " " + text) + sprites);
 			}
 		}
 		else
@@ -346,9 +347,9 @@ public class Host
 		{
 			output.WriteLine("Confirm panel: [OK] [Cancel]");
 		}
-		foreach (BlackoutPanel blackout in scene.uiRoot.GetComponentsInChildren<BlackoutPanel>())
+		foreach (UIWidget blackout in scene.uiRoot.GetComponentsInChildren<BlackoutPanel>().Select(b => b.GetComponent<UIWidget>()).Where(w => w.alpha > 0))
 		{
-			output.WriteLine("Blackout: alpha " + blackout.GetComponent<UIWidget>().alpha.ToString("F2"));
+			output.WriteLine("Blackout: alpha " + blackout.alpha.ToString("F2", CultureInfo.InvariantCulture));
 		}
 		List<Country> countries = scene.globe.countries;
 		foreach (KeyValuePair<int, Color> surface in scene.globe.surfaces)

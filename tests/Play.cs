@@ -16,9 +16,12 @@ public sealed class Play : IDisposable
 	public readonly StringWriter output = new StringWriter();
 	public readonly Host host;
 	public readonly string prefs;
+	private readonly bool ownPrefs;
 
+	/// <summary>A new game, or a restart of the one whose preferences file is named.</summary>
 	public Play(string prefsFile = null)
 	{
+		ownPrefs = prefsFile == null;
 		prefs = prefsFile ?? Path.GetTempFileName();
 		PlayerPrefs.File = prefs;
 		host = new Host(output);
@@ -58,6 +61,9 @@ public sealed class Play : IDisposable
 
 	public void Dispose()
 	{
-		File.Delete(prefs);
+		if (ownPrefs)
+		{
+			File.Delete(prefs);
+		}
 	}
 }

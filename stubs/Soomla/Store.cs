@@ -171,6 +171,7 @@ namespace Soomla.Store
 		{
 			PurchasableVirtualItem item = StoreInfo.GetItemByItemId(itemId);
 			StoreEvents.OnMarketPurchaseStarted(item);
+			UnityEngine.Engine.Output.WriteLine("Store: the purchase of " + item.Name + " was cancelled; it was not paid.");
 			StoreEvents.OnMarketPurchaseCancelled(item);
 		}
 
