@@ -10,7 +10,7 @@ public class ProgressTests
 	private static string NameAllRight(Play p)
 	{
 		string printed = "";
-		for (int i = 0; i < 30 && !p.Show().Contains("Complete"); i++)
+		for (int i = 0; i < 30 && !p.Show().Contains("Marks:"); i++)
 		{
 			string lit = p.Lit();
 			if (lit == "")
@@ -41,7 +41,7 @@ public class ProgressTests
 			string find = p.Do("tap Continue", "show");
 			Assert.Equal("Find the Country", Play.Line(find, "Title:"));
 			Assert.Contains(Play.Line(find, "Country:"), new[] { "United States", "Canada", "Brazil" });
-			for (int i = 0; i < 10 && !p.Show().Contains("Complete"); i++)
+			for (int i = 0; i < 10 && !p.Show().Contains("Marks:"); i++)
 			{
 				string target = Play.Line(p.Show(), "Country:");
 				string wrong = Play.Line(p.Show(), "Facing:").Split(", ").Select(c => c.Split(" (")[0]).First(c => c != target);
