@@ -56,19 +56,20 @@ public class HelperTests
 		list.Shuffle();
 		Assert.Equal(Enumerable.Range(0, 20), list.OrderBy(i => i));
 
+		Engine.Frame(1f / 60f);
 		float last = -1;
 		int calls = 0, whiles = 0;
 		bool delayed = false;
 		Utils.For(runner, 0.5f, v => { last = v; calls++; });
 		Utils.DelayedCall(runner, () => delayed = true, 0.3f);
 		Utils.While(runner, () => whiles < 3, () => whiles++);
-		for (int i = 0; i < 15; i++) Engine.Frame(1f / 60f);
+		for (int i = 0; i < 14; i++) Engine.Frame(1f / 60f);
 		Assert.False(delayed);
 		Assert.True(last < 1);
 		for (int i = 0; i < 30; i++) Engine.Frame(1f / 60f);
 		Assert.True(delayed);
 		Assert.Equal(1f, last);
-		Assert.InRange(calls, 29, 32);
+		Assert.InRange(calls, 30, 31);
 		Assert.Equal(3, whiles);
 	}
 }

@@ -44,8 +44,14 @@ public class ProgressTests
 			for (int i = 0; i < 10 && !p.Show().Contains("Marks:"); i++)
 			{
 				string target = Play.Line(p.Show(), "Country:");
-				string wrong = Play.Line(p.Show(), "Facing:").Split(", ").Select(c => c.Split(" (")[0]).First(c => c != target);
-				p.Do("touch " + wrong, "tap OK", "tap Next");
+				foreach (string wrong in Play.Line(p.Show(), "Facing:").Split(", ").Select(c => c.Split(" (")[0]).Where(c => c != target))
+				{
+					if (p.Do("touch " + wrong, "show").Contains("Confirm panel"))
+					{
+						break;
+					}
+				}
+				p.Do("tap OK", "tap Next");
 			}
 			string failed = p.Do("wait 5", "show");
 			Assert.Contains("Level: You failed level 2!", failed);
