@@ -25,13 +25,11 @@ namespace Soomla.Store
 	public abstract class VirtualItem
 	{
 		public string Name { get; private set; }
-		public string Description { get; private set; }
 		public string ItemId { get; private set; }
 
 		protected VirtualItem(string name, string description, string itemId)
 		{
 			Name = name;
-			Description = description;
 			ItemId = itemId;
 		}
 	}

@@ -142,12 +142,11 @@ namespace UnityEngine
 
 		/// <summary>From min up to, but not including, max.</summary>
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 	}
 
 	public enum KeyCode
 	{
-		None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Escape
+		None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
 	}
 
 	public static class Input
@@ -165,12 +164,11 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Particles are not drawn, so there is nothing to play.</summary>
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 		public void Clear() { }
 	}
 

@@ -258,11 +258,6 @@ namespace UnityEngine
 			Engine.Step(this, c);
 			return c;
 		}
-
-		public void StopAllCoroutines()
-		{
-			coroutines.Clear();
-		}
 	}
 
 	public sealed class Coroutine
@@ -322,13 +317,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return children.ToList().GetEnumerator();
@@ -352,8 +340,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
