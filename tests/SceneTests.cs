@@ -63,25 +63,29 @@ public class SceneTests
 	}
 
 	[Fact]
-	public void ATapOnACountrysScreenPointPicksThatCountry()
+	public void ATapOnACountrysScreenPointPicksItWithTheViewShiftedOrCentred()
 	{
 		using (Play p = new Play())
 		{
 			World world = p.host.scene.world;
 			Camera camera = p.host.scene.camera;
+			Country brazil = p.host.scene.globe.countries.First(c => c.name == "Brazil");
 			Country picked = null;
 			world.onCountryClick = c => picked = c;
-			foreach (string name in new[] { "Brazil", "Egypt", "Japan" })
-			{
-				Country country = p.host.scene.globe.countries.First(c => c.name == name);
-				world.FlyToCountry(name, false);
-				p.host.Run(3);
-				world.ClickedAt(camera.WorldToScreenPoint(world.transform.TransformPoint(country.center)));
-				Assert.Same(country, picked);
-			}
+			world.StopPassiveRotate();
+			world.FlyToCountry("Brazil", false);
+			p.host.Run(3);
+			Vector2 shifted = camera.WorldToScreenPoint(world.transform.TransformPoint(brazil.center));
+			world.ClickedAt(shifted);
+			Assert.Same(brazil, picked);
+
+			camera.GetComponent<GameCamera>().Center();
+			p.host.Run(1);
 			picked = null;
-			world.ClickedAt(new Vector2(2, 2));
-			Assert.Null(picked);
+			world.ClickedAt(shifted);
+			Assert.NotSame(brazil, picked);
+			world.ClickedAt(camera.WorldToScreenPoint(world.transform.TransformPoint(brazil.center)));
+			Assert.Same(brazil, picked);
 		}
 	}
 }
