@@ -71,7 +71,8 @@ public class Scene
 		}
 	}
 
-	private static void Set(object target, string member, object value)
+	/// <summary>Sets a serialized member, as the inspector does, whatever its access.</summary>
+	public static void Set(object target, string member, object value)
 	{
 		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		for (Type t = target.GetType(); t != null; t = t.BaseType)
@@ -92,7 +93,8 @@ public class Scene
 		throw new ArgumentException(target.GetType().Name + " has no member " + member);
 	}
 
-	private static T Tween<T>(GameObject go, float duration, object values = null) where T : UITweener
+	/// <summary>A tween that waits to be played, as tweens in a scene do.</summary>
+	public static T Tween<T>(GameObject go, float duration, object values = null) where T : UITweener
 	{
 		T tween = Add<T>(go, values);
 		tween.duration = duration;

@@ -31,26 +31,12 @@ public class WidgetTests : IDisposable
 
 	private static void Set(object target, string member, object value)
 	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-			FieldInfo f = t.GetField(member, flags);
-			PropertyInfo p = t.GetProperty(member, flags);
-			if (f != null || p != null)
-			{
-				if (f != null) f.SetValue(target, value); else p.SetValue(target, value);
-				return;
-			}
-		}
-		throw new ArgumentException(member);
+		Scene.Set(target, member, value);
 	}
 
 	private static T Tween<T>(GameObject go) where T : UITweener
 	{
-		T tween = go.AddComponent<T>();
-		tween.duration = 0.2f;
-		tween.enabled = false;
-		return tween;
+		return Scene.Tween<T>(go, 0.2f);
 	}
 
 	private static void Frames(float seconds)

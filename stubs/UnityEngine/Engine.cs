@@ -260,7 +260,7 @@ namespace UnityEngine
 				mb.awoken = true;
 				Call(mb, "Awake", null);
 			}
-			if (c is Behaviour b && b.enabled && !b.live && b.gameObject.activeInHierarchy)
+			if (c is Behaviour b && b.enabled && !b.live)
 			{
 				b.live = true;
 				Call(b, "OnEnable", null);
