@@ -229,11 +229,7 @@ namespace UnityEngine
 				}
 				else if (c is Behaviour b)
 				{
-					if (b.live)
-					{
-						b.live = false;
-						Call(b, "OnDisable", null);
-					}
+					Disable(b);
 					if (b is MonoBehaviour mb)
 					{
 						mb.coroutines.Clear();
@@ -285,7 +281,16 @@ namespace UnityEngine
 			{
 				Wake(b);
 			}
-			else if (b.live)
+			else
+			{
+				Disable(b);
+			}
+		}
+
+		/// <summary>OnDisable, once for each OnEnable.</summary>
+		private static void Disable(Behaviour b)
+		{
+			if (b.live)
 			{
 				b.live = false;
 				Call(b, "OnDisable", null);
@@ -339,10 +344,9 @@ namespace UnityEngine
 			}
 			else if (obj is Component c)
 			{
-				if (c is Behaviour b && b.live)
+				if (c is Behaviour b)
 				{
-					b.live = false;
-					Call(b, "OnDisable", null);
+					Disable(b);
 				}
 				if (c is MonoBehaviour mb)
 				{
