@@ -206,7 +206,8 @@ public class Host
 		const int steps = 10;
 		GameObject target = Catcher();
 		Vector2 center = ScreenCenter;
-		Vector2 half = new Vector2(100, 0);
+		// The fingers start 200 pixels apart, or far enough apart that closing them leaves 20.
+		Vector2 half = new Vector2(Mathf.Max(100, 10 - spread / 2f), 0);
 		UICamera.Press(0, target, spread == 0 ? center : center - half);
 		if (spread != 0)
 		{

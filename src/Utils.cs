@@ -207,7 +207,7 @@ public static class Utils
 		// until of 0 gives an infinite step, so f is called once with 1.
 		float step = 1 / until;
 		// The last call gets 1, since Lerp clamps even when i passes 1 before the loop ends.
-		while (i <= 1.0)
+		while (i < 1.0)
 		{
 			i += step * Time.deltaTime;
 			f(Mathf.Lerp(0, 1, i));

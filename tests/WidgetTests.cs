@@ -239,6 +239,27 @@ public class WidgetTests : IDisposable
 	}
 
 	[Fact]
+	public void NumberTickerCompletesOnceWhenTheStepsLandOnOne()
+	{
+		NumberTicker ticker = null;
+		Engine.LoadScene(() =>
+		{
+			ticker = Obj("Ticker").AddComponent<NumberTicker>();
+			ticker.gameObject.AddComponent<UILabel>().text = "0";
+			ticker.curve = AnimationCurve.Linear(0, 0, 1, 1);
+		});
+		int completed = 0;
+		Engine.Frame(0.25f);
+		ticker.IncrementTo(100, 1f, () => completed++);
+		for (int i = 0; i < 8; i++)
+		{
+			Engine.Frame(0.25f);
+		}
+		Assert.Equal("100", ticker.label.text);
+		Assert.Equal(1, completed);
+	}
+
+	[Fact]
 	public void ProgressBarAnimatesToItsValueAndCloses()
 	{
 		ProgressBar bar = null;

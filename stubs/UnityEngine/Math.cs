@@ -123,6 +123,11 @@ namespace UnityEngine
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
+			// An axis of zero length gives no turn, as in Unity.
+			if (axis.normalized == Vector3.zero)
+			{
+				return identity;
+			}
 			return From(System.Numerics.Quaternion.CreateFromAxisAngle(axis.normalized.ToNumerics(), angle * Mathf.Deg2Rad));
 		}
 
