@@ -123,12 +123,13 @@ namespace UnityEngine
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
+			Vector3 unit = axis.normalized;
 			// An axis of zero length gives no turn, as in Unity.
-			if (axis.normalized == Vector3.zero)
+			if (unit == Vector3.zero)
 			{
 				return identity;
 			}
-			return From(System.Numerics.Quaternion.CreateFromAxisAngle(axis.normalized.ToNumerics(), angle * Mathf.Deg2Rad));
+			return From(System.Numerics.Quaternion.CreateFromAxisAngle(unit.ToNumerics(), angle * Mathf.Deg2Rad));
 		}
 
 		public static Quaternion FromToRotation(Vector3 from, Vector3 to)
