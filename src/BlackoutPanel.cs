@@ -14,8 +14,8 @@ public class BlackoutPanel : MonoBehaviour {
 
 	public void TweenOut() {
 		// The collider stays on until the fade-out finishes, so input stays blocked during the
-		// fade.
-		EventDelegate.Add(alphaTween.onFinished, ()=>{collider.enabled = false;}, true);
+		// fade; it stays on too if a TweenIn turned the fade round before it finished.
+		EventDelegate.Add(alphaTween.onFinished, ()=>{collider.enabled = alphaTween.amountPerDelta > 0f;}, true);
 		alphaTween.PlayReverse();
 	}
 }

@@ -19,28 +19,31 @@ public class ConfirmPanel : BaseBehavior {
 
     public void OkPressed()
     {
-        // The panel is hidden before the callback runs, so the callback may reopen it with new
-        // delegates.
+        // The panel is hidden and both delegates dropped before the callback runs, so the callback
+        // may reopen it with new delegates.
         gameObject.SetActive(false);
-        if (okEvent != null)
+        EventDelegate ok = okEvent;
+        okEvent = null;
+        cancelEvent = null;
+        if (ok != null)
         {
-            okEvent.Execute();
+            ok.Execute();
             
         }
-        okEvent = null;
 
     }
 
     public void CancelPressed()
     {
         gameObject.SetActive(false);
-        if (cancelEvent != null)
+        EventDelegate cancel = cancelEvent;
+        okEvent = null;
+        cancelEvent = null;
+        if (cancel != null)
         {
             
-            cancelEvent.Execute();
+            cancel.Execute();
         }
-
-        cancelEvent = null;
     }
 
     public void Close()

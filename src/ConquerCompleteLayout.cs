@@ -145,7 +145,7 @@ public class ConquerCompleteLayout : SideBarLayout {
     {
         MoveToRight();
     }
-    [ContextMenu("Move to Right Column")]
+    [ContextMenu("Move to Left Column")]
     void AlignLeft()
     {
         MoveToLeft();

@@ -17,7 +17,7 @@ public class FindCountryLayout : SideBarLayout {
     {
         MoveToRight();
     }
-    [ContextMenu("Move to Right Column")]
+    [ContextMenu("Move to Left Column")]
     void AlignLeft()
     {
         MoveToLeft();

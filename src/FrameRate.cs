@@ -16,8 +16,8 @@ public class FrameRate : BaseBehavior {
     }
 
     /// <summary>
-    /// Average, total and count are only touched by these context-menu commands; Update never adds
-    /// to them.
+    /// Update adds each frame's rate to total and count; these context-menu commands reset them and
+    /// work out the average.
     /// </summary>
     [ContextMenu("Reset Average")]
     void ResetAverage()
@@ -37,6 +37,8 @@ public class FrameRate : BaseBehavior {
         // The smoothed delta keeps the displayed number from jittering between frames.
         int frameRate = Mathf.RoundToInt(1.0f / Time.smoothDeltaTime);
         label.text = string.Empty + frameRate;
+        total += frameRate;
+        count++;
     }
 
 }

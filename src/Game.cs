@@ -449,6 +449,7 @@ public class Game : BaseBehavior {
         foreach (var country in WPM.WorldMapGlobe.instance.countries) {
             if (!countries.ContainsKey(country.name.ToLower())) {
                 Debug.LogError("You missed the country: " + country.name + " when building "+this.infoFile.name);
+                continue;
             }
             countries[country.name.ToLower()] = new Tuple<CountryInfo, WPM.Country>(countries[country.name.ToLower()].First, country);
             //Get the continent mask
@@ -478,9 +479,8 @@ public class Game : BaseBehavior {
 
         countries.Add(focusedCountry);
 
-        // This shallow copy shares the original lists, so RemoveAt below would alter
-        // countryDifficulties; only the filtered branch builds fresh lists.
-        var countriesCopy = new Dictionary<Difficulty, List<CountryInfo>>(this.countryDifficulties);
+        // Fresh lists without the answer, so RemoveAt below leaves countryDifficulties whole.
+        var countriesCopy = this.countryDifficulties.ToDictionary(pair => pair.Key, pair => pair.Value.Where(c => c != this.focusedCountry).ToList());
         if (focusedCountry.continentMask != 0) {
             countriesCopy = new Dictionary<Difficulty,List<CountryInfo>>();
             foreach (var pair in countryDifficulties) {

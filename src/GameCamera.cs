@@ -37,11 +37,11 @@ public class GameCamera : BaseBehavior {
 
 	[ContextMenu("Shift Right")]
 	public void ShiftRight() {
-		// Moves only the left edge by offset and shrinks the width by the same amount, so the
+		// Moves only the left edge by offset and grows the width by the same amount, so the
 		// right edge stays put.
 		TweenProjection(new Rect(baseProjection.xMin - this.offset,
 												baseProjection.yMin,
-												baseProjection.width - this.offset,
+												baseProjection.width + this.offset,
 												baseProjection.height));
 	}
 
@@ -64,7 +64,7 @@ public class GameCamera : BaseBehavior {
 	public void ShiftLeft() {
 		TweenProjection(new Rect(baseProjection.xMin + this.offset,
 												baseProjection.yMin,
-												baseProjection.width + this.offset,
+												baseProjection.width - this.offset,
 												baseProjection.height));
 	}
 

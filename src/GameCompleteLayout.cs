@@ -37,8 +37,8 @@ public class GameCompleteLayout : SideBarLayout {
 
         
 
-        // This event divides by total, so a total of zero is not guarded here.
-        Game.instance.googleAnalytics.LogEvent(Game.instance.GetGameType() + " - " + Game.instance.GetDifficulty(), ContinentHelper.ToString( Trophy.GetStars(Game.instance.GetContinent())).Replace("the ", string.Empty) + " - " + (CheckTrophy(correct, total) ? "Success" : "Failure"), ContinentHelper.ToString(Trophy.GetStars(Game.instance.GetContinent()) ), (long)((float)correct / (float)total * 100));
+        // A total of zero counts as 100 percent, as in the animation.
+        Game.instance.googleAnalytics.LogEvent(Game.instance.GetGameType() + " - " + Game.instance.GetDifficulty(), ContinentHelper.ToString( Trophy.GetStars(Game.instance.GetContinent())).Replace("the ", string.Empty) + " - " + (CheckTrophy(correct, total) ? "Success" : "Failure"), ContinentHelper.ToString(Trophy.GetStars(Game.instance.GetContinent()) ), (long)(total == 0 ? 100f : (float)correct / (float)total * 100));
 
 
 
@@ -111,7 +111,7 @@ public class GameCompleteLayout : SideBarLayout {
     {
         MoveToRight();
     }
-    [ContextMenu("Move to Right Column")]
+    [ContextMenu("Move to Left Column")]
     void AlignLeft()
     {
         MoveToLeft();

@@ -77,7 +77,7 @@ public class NameCountryLayout : SideBarLayout
     {
         MoveToRight();
     }
-    [ContextMenu("Move to Right Column")]
+    [ContextMenu("Move to Left Column")]
     void AlignLeft()
     {
         MoveToLeft();

@@ -61,7 +61,7 @@ public class NumberTicker : BaseBehavior
 				//trim all whitespace
 				labelText = labelText.Trim();
 				//convert the whole shabang to a float to see how many ticks there are
-				currentValue = Convert.ToInt32(labelText);
+				currentValue = Convert.ToSingle(labelText);
 			}
 			catch (FormatException) { }
 			inited = true;

@@ -27,6 +27,7 @@ public class ProgressBar : MonoBehaviour
 
 	//Value that we're currently at. Use this to animate to a new value instead of just setting it
 	private float currentValue;
+	private Coroutine valueChange;
 	#endregion Fields
 
 	#region Opening / Closing
@@ -79,7 +80,12 @@ public class ProgressBar : MonoBehaviour
 
 		float start = currentValue;
 
-		Utils.For(this, time,
+		// A new value stops the animation to the last one, so only the newest target is shown.
+		if (valueChange != null)
+		{
+			StopCoroutine(valueChange);
+		}
+		valueChange = Utils.For(this, time,
 		 (float v) =>
 		 {
 			 // The curve maps the interpolated value, not the time; with start 0.2, target 0.6 and

@@ -86,7 +86,7 @@ public class QuestionCompleteLayout : SideBarLayout
     {
         MoveToRight();
     }
-    [ContextMenu("Move to Right Column")]
+    [ContextMenu("Move to Left Column")]
     void AlignLeft()
     {
         MoveToLeft();

@@ -22,10 +22,10 @@ public class UpgradeLayout : SideBarLayout
 	protected override void OnEnable()
 	{
 		base.OnEnable();
-		dummyText.gameObject.SetActive(true);
+		dummyText.gameObject.SetActive(first);
 		dummyText.text = "Purchase";
 		// The scroller text is set 1.5 seconds after the layout is enabled. The placeholder label
-		// is only hidden the first time this layout is enabled.
+		// only shows, and is hidden, the first time this layout is enabled.
 		Utils.DelayedCall(this, () =>
 		  {
 			scroller.InstantSetText("Purchase");

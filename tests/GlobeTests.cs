@@ -22,7 +22,7 @@ public class GlobeTests
 			Assert.Equal(facing, Play.Line(p.Do("wait 2", "show"), "Facing:"));
 			facing = Play.Line(p.Do("tap Back", "show"), "Facing:");
 			Assert.NotEqual(facing, Play.Line(p.Do("wait 1", "show"), "Facing:"));
-			p.Do("touch 900 360");
+			p.Do("touch 700 360");
 			facing = Play.Line(p.Show(), "Facing:");
 			Assert.Equal(facing, Play.Line(p.Do("wait 1", "show"), "Facing:"));
 
@@ -104,6 +104,9 @@ public class GlobeTests
 			Vector3 expected = WorldMapGlobe.SpherePoint(10.51f, 90);
 			Assert.Equal(expected.x, calc.toSphereLocation.x, 4);
 			Assert.Equal(expected.z, calc.toSphereLocation.z, 4);
+			calc.fromLatDegrees = -10;
+			calc.Convert();
+			Assert.Equal(-10.51f, calc.toLatDec, 3);
 
 			calc.fromUnit = UNIT_TYPE.DecimalDegrees;
 			calc.fromLatDec = -10.51f;
@@ -122,12 +125,13 @@ public class GlobeTests
 			calc.Convert();
 			Assert.Equal(30f, calc.toLatDec, 3);
 			Assert.Equal(31f, calc.toLonDec, 3);
+			Assert.Equal(cairo.x, calc.toSphereLocation.x, 4);
 
 			calc.FlyTo();
 			Assert.True((globe.transform.localRotation * cairo).z < -0.49f);
 
 			calc.captureCursor = true;
-			p.Do("touch 900 360");
+			p.Do("touch 700 360");
 			Vector3 cursor = globe.cursorLocation;
 			Assert.NotEqual(Vector3.zero, cursor);
 			Assert.Equal(cursor.y, calc.fromY, 5);

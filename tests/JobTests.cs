@@ -1,5 +1,7 @@
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 /// <summary>The jobs a player does, each played through the example's scene with typed commands.</summary>
@@ -26,6 +28,16 @@ public class JobTests
 			Assert.Contains("Conquer the World:", shown);
 			Assert.Contains("Quit:", shown);
 			Assert.NotEqual(Play.Line(shown, "Facing:"), Play.Line(p.Do("wait 2", "show"), "Facing:"));
+
+			// A globe country that the info file leaves out is reported, and the start goes on.
+			Engine.LoadScene(() =>
+			{
+				p.host.scene = Scene.Build();
+				string info = ((TextAsset)typeof(Game).GetField("infoFile", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(p.host.scene.game)).text;
+				Scene.Set(p.host.scene.game, "infoFile", new TextAsset(info.Replace("Fiji,3,Fiji", "")) { name = "country.csv" });
+			});
+			Assert.Equal("Choose a Game", Play.Line(p.Do("wait 3", "show"), "Title:"));
+			Assert.Contains("You missed the country: Fiji when building country.csv", p.output.ToString());
 		}
 	}
 

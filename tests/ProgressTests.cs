@@ -133,6 +133,9 @@ public class ProgressTests
 
 			p.host.commandSeconds = 0.2f;
 			Assert.Contains("Blackout: alpha", p.Do("tap Purchase", "show"));
+			// A purchase started again during the fade-out keeps input blocked through its own fade-out.
+			Assert.Contains("Blackout: alpha", p.Do("wait 0.2", "tap Purchase", "show"));
+			Assert.True(p.host.scene.uiRoot.GetComponentInChildren<BlackoutPanel>().GetComponent<Collider>().enabled);
 			p.host.commandSeconds = 3f;
 			string after = p.Do("wait 1", "show");
 			Assert.Contains("Store: the purchase of Pro Upgrade was cancelled", p.output.ToString());

@@ -51,7 +51,10 @@ public class SceneTests
 
 			gameCamera.ShiftRight();
 			p.host.Run(1);
-			Assert.True(camera.WorldToScreenPoint(Vector3.zero).x > center.x + 100);
+			Assert.True(camera.WorldToScreenPoint(Vector3.zero).x > center.x + 50);
+			// The right edge of the view stays put.
+			Matrix4x4 shifted = camera.projectionMatrix;
+			Assert.Equal((first[0, 2] + 1) / first[0, 0], (shifted[0, 2] + 1) / shifted[0, 0], 4);
 
 			gameCamera.Center();
 			p.host.Run(1);

@@ -322,14 +322,17 @@ public class WidgetTests : IDisposable
 	public void FrameRateShowsFramesASecond()
 	{
 		UILabel label = null;
+		FrameRate fps = null;
 		Engine.LoadScene(() =>
 		{
 			GameObject go = Obj("Fps");
 			label = go.AddComponent<UILabel>();
-			go.AddComponent<FrameRate>();
+			fps = go.AddComponent<FrameRate>();
 		});
 		Frames(0.5f);
 		Assert.Equal("60", label.text);
+		typeof(FrameRate).GetMethod("CalculateAverage", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fps, null);
+		Assert.Equal(60f, (float)typeof(FrameRate).GetField("average", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fps));
 	}
 
 	[Fact]

@@ -77,10 +77,10 @@ namespace WPM {
                     toLonMinute = fromLonMinutes;
                     toLonSecond = fromLonSeconds;
 
-                    // Minutes and seconds are added as positive amounts. For example, 10° 30' 36"
-                    // gives 10 + 0.5 + 0.01 = 10.51.
-                    toLatDec = fromLatDegrees + fromLatMinutes / 60f + fromLatSeconds / 3600f;
-                    toLonDec = fromLonDegrees + fromLonMinutes / 60f + fromLonSeconds / 3600f;
+                    // Minutes and seconds take the sign of the degrees. For example, 10° 30' 36"
+                    // gives 10 + 0.5 + 0.01 = 10.51, and -10° 30' 36" gives -10.51.
+                    toLatDec = fromLatDegrees + Mathf.Sign(fromLatDegrees) * (fromLatMinutes / 60f + fromLatSeconds / 3600f);
+                    toLonDec = fromLonDegrees + Mathf.Sign(fromLonDegrees) * (fromLonMinutes / 60f + fromLonSeconds / 3600f);
 
                     float lat = toLatDec * Mathf.Deg2Rad;
                     // The +90° offset puts longitude 0 on the +Z axis (x = 0, z = cos lat).
@@ -123,9 +123,10 @@ namespace WPM {
                     toLonMinute = ((int)(Mathf.Abs(toLonDec) * 60)) % 60;
                     toLonSecond = (Mathf.Abs(toLonDec) * 3600) % 60;
 
-                    toX = fromX;
-                    toY = fromY;
-                    toZ = fromZ;
+                    // Doubled onto the unit sphere that the other units give.
+                    toX = fromX * 2f;
+                    toY = fromY * 2f;
+                    toZ = fromZ * 2f;
                 }
             } catch (ApplicationException exc) {
                 errorMsg = exc.Message;

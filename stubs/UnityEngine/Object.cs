@@ -258,6 +258,11 @@ namespace UnityEngine
 			Engine.Step(this, c);
 			return c;
 		}
+
+		public void StopCoroutine(Coroutine routine)
+		{
+			coroutines.Remove(routine);
+		}
 	}
 
 	public sealed class Coroutine
