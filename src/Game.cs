@@ -479,13 +479,11 @@ public class Game : BaseBehavior {
 
         countries.Add(focusedCountry);
 
-        // Fresh lists without the answer, so RemoveAt below leaves countryDifficulties whole.
-        var countriesCopy = this.countryDifficulties.ToDictionary(pair => pair.Key, pair => pair.Value.Where(c => c != this.focusedCountry).ToList());
-        if (focusedCountry.continentMask != 0) {
-            countriesCopy = new Dictionary<Difficulty,List<CountryInfo>>();
-            foreach (var pair in countryDifficulties) {
-                countriesCopy.Add(pair.Key, pair.Value.Where(c => (c.continentMask & focusedCountry.continentMask) > 0 && c != this.focusedCountry).ToList());
-            }
+        // Fresh lists without the answer, so RemoveAt below leaves countryDifficulties whole; an
+        // answer without a continent mask draws from every continent.
+        var countriesCopy = new Dictionary<Difficulty,List<CountryInfo>>();
+        foreach (var pair in countryDifficulties) {
+            countriesCopy.Add(pair.Key, pair.Value.Where(c => (focusedCountry.continentMask == 0 || (c.continentMask & focusedCountry.continentMask) > 0) && c != this.focusedCountry).ToList());
         }
 
         // Up to two distractors come from the answer's own difficulty; the rest are drawn from
