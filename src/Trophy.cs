@@ -60,8 +60,7 @@ public class Trophy {
         
         for( int i = 0; i < TotalStars(type); i++)
         {
-            // The & 31 keeps the shift within an int's 32 bits.
-            count += (mask & (1 << (i&(32-1)))) > 0 ? 1 : 0;
+            count += (mask & (1 << i)) > 0 ? 1 : 0;
         }
                     
 
@@ -88,7 +87,7 @@ public class Trophy {
         foreach( Continent continent in Enum.GetValues(typeof(Continent)) ){
             if(continent == Continent.None)
                 continue;
-            count += ((mask & (1 << (GetMaskIndex(difficulty, continent)&(32-1)))) > 0) ? 1 : 0;
+            count += (mask & (1 << GetMaskIndex(difficulty, continent))) > 0 ? 1 : 0;
         }
 
 

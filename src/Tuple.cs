@@ -34,7 +34,7 @@ public class Tuple<A, B>
 	public override int GetHashCode()
 	{
 		// The sum is order-free, so (a, b) and (b, a) share a hash code.
-		return ((object) First == null ? 0 : First.GetHashCode()) + ((object) Second == null ? 0 : Second.GetHashCode());
+		return (First == null ? 0 : First.GetHashCode()) + (Second == null ? 0 : Second.GetHashCode());
 	}
 
 	public override string ToString()
@@ -45,21 +45,21 @@ public class Tuple<A, B>
 	public static bool operator ==(Tuple<A, B> t1, Tuple<A, B> t2)
 	{
 		// Casts to object keep these null checks from calling this operator again.
-		if (((object) t1 == null))
+		if ((object) t1 == null)
 		{
-			return ((object) t2 == null);
+			return (object) t2 == null;
 		}
-		if (((object) t2 == null))
+		if ((object) t2 == null)
 		{
 			return false;
 		}
 
 		bool firstEquals;
-		if (((object) t1.First == null) && ((object) t2.First == null))
+		if (t1.First == null && t2.First == null)
 		{
 			firstEquals = true;
 		}
-		else if (((object) t1.First == null))
+		else if (t1.First == null)
 		{
 			firstEquals = false;
 		}
@@ -69,11 +69,11 @@ public class Tuple<A, B>
 		}
 
 		bool secondEquals;
-		if (((object) t1.Second == null) && ((object) t2.Second == null))
+		if (t1.Second == null && t2.Second == null)
 		{
 			secondEquals = true;
 		}
-		else if (((object) t1.Second == null))
+		else if (t1.Second == null)
 		{
 			secondEquals = false;
 		}
