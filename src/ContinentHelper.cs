@@ -11,11 +11,11 @@ public class ContinentHelper
 	{
 		// Trust some special cases
 		if(continent.Equals("Oceania", StringComparison.InvariantCultureIgnoreCase)){
-			return 8; 
+			return (int)Continent.Australia; 
 		}
 		else if(continent.Equals("North America", StringComparison.InvariantCultureIgnoreCase) ||
 			continent.Equals("South America", StringComparison.InvariantCultureIgnoreCase) ){
-			return 4;
+			return (int)Continent.Americas;
 		}
 		else if(continent.Equals("Eurasia", StringComparison.InvariantCultureIgnoreCase)){
 			return 18;
@@ -53,12 +53,12 @@ public class ContinentHelper
 	public static bool IsContinentActive(int mask, int continent){
 		// A full five-bit mask also counts as active for the zero value.
 		if(continent == 0
-			&& mask == 31)
+			&& mask == (int)Continent.All)
 		{
 			return true;
 		}
-		// The combined value 31 only matches a full mask, not a partial overlap.
-		if(continent == 31){
+		// The combined value All only matches a full mask, not a partial overlap.
+		if(continent == (int)Continent.All){
 			return mask == continent;
 		}
 		return (mask & continent) > 0;
@@ -73,7 +73,7 @@ public class ContinentHelper
 	{
 		List<Continent> continents = new List<Continent>();
 		// A full mask is reported as All alone, not as its separate continents.
-		if(mask == 31){
+		if(mask == (int)Continent.All){
 			continents.Add(Continent.All);
 			return continents;
 		}

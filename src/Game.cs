@@ -39,7 +39,7 @@ public class Game : BaseBehavior {
             {
                 _instance = Utils.FindWithTag<Game>("GameController", false);
             }
-            return Game._instance;
+            return _instance;
         }
         private set { _instance = value; }
     }
@@ -86,10 +86,10 @@ public class Game : BaseBehavior {
     private List<CountryInfo> validCountries;
 
     /// <summary>
-    /// Bit mask of active continents; 31 sets the low five bits, so every continent flag in that
+    /// Bit mask of active continents; All sets the low five bits, so every continent flag in that
     /// range starts enabled.
     /// </summary>
-    private int continentMask = 31;
+    private int continentMask = (int)Continent.All;
 
     private Difficulty difficulty;
     private Type gameType;
