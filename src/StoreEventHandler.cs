@@ -83,7 +83,7 @@ public class StoreEventHandler
         // Treats any balance change as a successful purchase, then logs the pro product's market
         // price as an analytics transaction.
         StoreController.PurchaseSucceeded();
-        var proItem = StoreInfo.GetPurchasableItemWithProductId("pro_product_id");
+        var proItem = StoreInfo.GetPurchasableItemWithProductId(StoreAssets.PRO_PRODUCT_ID);
         var m = ((PurchaseWithMarket) proItem.PurchaseType).MarketItem;
         Game.instance.googleAnalytics.LogTransaction(m.ProductId, m.MarketTitle, m.MarketPriceMicros, 0, 0, m.MarketCurrencyCode);
     }

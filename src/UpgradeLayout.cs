@@ -49,7 +49,7 @@ public class UpgradeLayout : SideBarLayout
 		{
 			// The item lookup throws VirtualItemNotFoundException when there is no item for this
 			// id; that case is logged and the price label is left as it is.
-			Soomla.Store.PurchasableVirtualItem item = Soomla.Store.StoreInfo.GetPurchasableItemWithProductId("pro_product_id");
+			Soomla.Store.PurchasableVirtualItem item = Soomla.Store.StoreInfo.GetPurchasableItemWithProductId(StoreAssets.PRO_PRODUCT_ID);
 			Soomla.Store.MarketItem mi = ((Soomla.Store.PurchaseWithMarket) item.PurchaseType).MarketItem;
 			priceLabel.text = mi.MarketPriceAndCurrency;
 			
