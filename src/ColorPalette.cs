@@ -225,7 +225,7 @@ public class ColorPalette : BaseBehavior {
 		{Shade.Shade_A400, "#00E676"},
 		{Shade.Shade_A700, "#00C853"}
 	};
-	private static Dictionary<Shade, string> lightGreenColor = new Dictionary<Shade, string>{
+	private static Dictionary<Shade, string> lightGreenColors = new Dictionary<Shade, string>{
 		{Shade.Shade_50, "#F1F8E9"},
 		{Shade.Shade_100, "#DCEDC8"},
 		{Shade.Shade_200, "#C5E1A5"},
@@ -449,7 +449,7 @@ public class ColorPalette : BaseBehavior {
 		case ColorType.Green:
 			return greenColors;
 		case ColorType.Light_Green:
-			return lightGreenColor;
+			return lightGreenColors;
 		case ColorType.Lime:
 			return limeColors;
 		case ColorType.Yellow:
