@@ -106,7 +106,7 @@ public class ProgressBar : MonoBehaviour
 		if (valueLabel != null)
 		{
 			// Example: 0.456 with multiplier 100 and 1 decimal place shows 45.6 before the suffix.
-			double t = System.Math.Round((double) (value * valueMultiplier), decimalPlaces); 
+			double t = System.Math.Round(value * valueMultiplier, decimalPlaces); 
 			valueLabel.text = t + valueSuffix;
 		}
 	}

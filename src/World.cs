@@ -152,7 +152,7 @@ public class World : WorldRotator
 			return;
 		}
 
-		Ray ray = Camera.main.ScreenPointToRay((Vector3) clickPosition);
+		Ray ray = Camera.main.ScreenPointToRay(clickPosition);
 		// Only colliders on layer 8 are hit, to 5 units from the camera.
 		int layerMask = 1 << 8;
 		RaycastHit[] selectedHit = Physics.RaycastAll(Camera.main.transform.position, ray.direction, 5, layerMask);
@@ -210,7 +210,7 @@ public class World : WorldRotator
 			//If the point is on the front of our camera...
 			if (plane.GetSide(worldPoint))
 			{
-				Vector2 pos = (Vector2) Camera.main.WorldToScreenPoint(worldPoint);
+				Vector2 pos = Camera.main.WorldToScreenPoint(worldPoint);
 				points.Add(pos);
 			}
 		}
