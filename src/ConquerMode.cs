@@ -49,8 +49,7 @@ public static class ConquerMode
 	}
 	
 	public static int GetLevel(){
-		int sumMask = (Trophy.SumMask(Trophy.GetMask(Game.Type.ConquerFindCountry)) +
-			Trophy.SumMask(Trophy.GetMask(Game.Type.ConquerNameCountry)));
-		return sumMask;
+		return Trophy.SumMask(Trophy.GetMask(Game.Type.ConquerFindCountry)) +
+			Trophy.SumMask(Trophy.GetMask(Game.Type.ConquerNameCountry));
 	}
 }
